@@ -43,18 +43,18 @@ namespace WindowsFormsApplication1
             // product check also means SelectedItem is non-null when it is read below.
             comboBoxProductType.DropDownStyle = ComboBoxStyle.DropDownList;
 
-            XDocument xmlLicense = null;
+            XDocument xmlProductTypes = null;
             try
             {
                 // The working directory is tried first; if that load fails for any reason, a path
                 // three levels up is tried next. If both fail, the process exits.
-                xmlLicense = XDocument.Load(".//productTypes.xml");
+                xmlProductTypes = XDocument.Load(".//productTypes.xml");
             }
             catch (Exception ex)
             {
                 try
                 {
-                    xmlLicense = XDocument.Load("..//..//..//productTypes.xml");
+                    xmlProductTypes = XDocument.Load("..//..//..//productTypes.xml");
                 }
                 catch (Exception exx)
                 {
@@ -65,15 +65,14 @@ namespace WindowsFormsApplication1
             // Each productType element's text becomes one list entry, in document order. If there
             // are none, the list stays empty and the product-type check in buttonOK_Click can
             // never pass.
-            IEnumerable<XElement> lines = xmlLicense.Descendants("productType");
-            List<string> ltNames = new List<string>();
+            List<string> productTypeNames = new List<string>();
 
-            foreach (XElement line in lines)
+            foreach (XElement productType in xmlProductTypes.Descendants("productType"))
             {
-                ltNames.Add(line.Value);
+                productTypeNames.Add(productType.Value);
             }
 
-            comboBoxProductType.Items.AddRange(ltNames.ToArray());
+            comboBoxProductType.Items.AddRange(productTypeNames.ToArray());
         }
 
         private void buttonOK_Click(object sender, System.EventArgs e)
