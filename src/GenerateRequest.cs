@@ -50,13 +50,13 @@ namespace WindowsFormsApplication1
                 // three levels up is tried next. If both fail, the process exits.
                 xmlProductTypes = XDocument.Load(".//productTypes.xml");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     xmlProductTypes = XDocument.Load("..//..//..//productTypes.xml");
                 }
-                catch (Exception exx)
+                catch (Exception)
                 {
                     MessageBox.Show("File is missing or corrupt:productTypes.xml");
                     System.Environment.Exit(0);
@@ -122,7 +122,7 @@ namespace WindowsFormsApplication1
                 if (int.Parse(textBoxUserCount.Text) >= 0)
                     boolUserCount=true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 boolUserCount = false;
             }
