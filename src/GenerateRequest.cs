@@ -140,10 +140,10 @@ namespace WindowsFormsApplication1
             	saveFileDialogGenerateLicenseRequest.InitialDirectory=Application.StartupPath;
             	if (saveFileDialogGenerateLicenseRequest.ShowDialog().Equals(DialogResult.OK))
             	{
-            		LicensingManager f_objLicensingManager=new LicensingManager();
+            		LicensingManager objLicensingManager=new LicensingManager();
             		// Arguments go in positional order. The unlimited flag is passed as the bool's
             		// text, "True" or "False".
-            		if (f_objLicensingManager.createLicenseRequestFile(textBoxName.Text,textBoxEmail.Text,textBoxComputeName.Text,comboBoxServerType.SelectedItem.ToString(),comboBoxProductType.SelectedItem.ToString(),textBoxUserCount.Text,checkBoxUnlimitedUsers.Checked.ToString(),saveFileDialogGenerateLicenseRequest.FileName))
+            		if (objLicensingManager.createLicenseRequestFile(textBoxName.Text,textBoxEmail.Text,textBoxComputeName.Text,comboBoxServerType.SelectedItem.ToString(),comboBoxProductType.SelectedItem.ToString(),textBoxUserCount.Text,checkBoxUnlimitedUsers.Checked.ToString(),saveFileDialogGenerateLicenseRequest.FileName))
             		{
             			MessageBox.Show("License Request Creation Successful at location\""+saveFileDialogGenerateLicenseRequest.FileName+"\".\nSend this file to email address as mentioned in the Installation Docs.\nNote: You will receive the License Key to the email address you provided above.");
             			// The form closes only after a successful write. After a failure it stays
