@@ -20,7 +20,7 @@ namespace WindowsFormsApplication1
         private System.Windows.Forms.TextBox textBoxName;
         private System.Windows.Forms.TextBox textBoxEmail;
         private System.Windows.Forms.Label labelEmail;
-        private System.Windows.Forms.TextBox textBoxComputeName;
+        private System.Windows.Forms.TextBox textBoxComputerName;
         private System.Windows.Forms.Label labelComputerName;
         private System.Windows.Forms.SaveFileDialog saveFileDialogGenerateLicenseRequest;
         private System.Windows.Forms.Label labelLicensingNote;
@@ -35,7 +35,7 @@ namespace WindowsFormsApplication1
         public GenerateRequest()
         {
             InitializeComponent();
-            textBoxComputeName.Text = System.Net.Dns.GetHostName();
+            textBoxComputerName.Text = System.Net.Dns.GetHostName();
             // Index 1 is "Production" in the designer's item order. Reordering those items changes
             // this default.
             comboBoxServerType.SelectedIndex = 1;
@@ -79,7 +79,7 @@ namespace WindowsFormsApplication1
         {
 			// The trimmed values are written back into the boxes, so both the host-name comparison
 			// and the request file use them.
-			textBoxComputeName.Text=textBoxComputeName.Text.Trim();
+			textBoxComputerName.Text=textBoxComputerName.Text.Trim();
 			textBoxEmail.Text=textBoxEmail.Text.Trim();
 			bool boolCheckComputerName=true;
             bool boolCheckEmailAdd=textBoxEmail.TextLength>0;
@@ -88,7 +88,7 @@ namespace WindowsFormsApplication1
 
 			// This is an exact, case-sensitive match against the host name. Declining the prompt
 			// blocks file creation, but the other checks still run and show their messages.
-			if (!textBoxComputeName.Text.Equals(System.Net.Dns.GetHostName()))
+			if (!textBoxComputerName.Text.Equals(System.Net.Dns.GetHostName()))
             {
             	boolCheckComputerName=(MessageBox.Show("Computer Name does not match you Actual Computer Name.\nIt's Actual Value Should have been \""+System.Net.Dns.GetHostName()+"\".\nDo yo wish to proceed Anyway?","Incorrect Computer Name",MessageBoxButtons.OKCancel)==DialogResult.OK);
             }
@@ -143,7 +143,7 @@ namespace WindowsFormsApplication1
             		LicensingManager objLicensingManager=new LicensingManager();
             		// Arguments go in positional order. The unlimited flag is passed as the bool's
             		// text, "True" or "False".
-            		if (objLicensingManager.createLicenseRequestFile(textBoxName.Text,textBoxEmail.Text,textBoxComputeName.Text,comboBoxServerType.SelectedItem.ToString(),comboBoxProductType.SelectedItem.ToString(),textBoxUserCount.Text,checkBoxUnlimitedUsers.Checked.ToString(),saveFileDialogGenerateLicenseRequest.FileName))
+            		if (objLicensingManager.createLicenseRequestFile(textBoxName.Text,textBoxEmail.Text,textBoxComputerName.Text,comboBoxServerType.SelectedItem.ToString(),comboBoxProductType.SelectedItem.ToString(),textBoxUserCount.Text,checkBoxUnlimitedUsers.Checked.ToString(),saveFileDialogGenerateLicenseRequest.FileName))
             		{
             			MessageBox.Show("License Request Creation Successful at location\""+saveFileDialogGenerateLicenseRequest.FileName+"\".\nSend this file to email address as mentioned in the Installation Docs.\nNote: You will receive the License Key to the email address you provided above.");
             			// The form closes only after a successful write. After a failure it stays
@@ -180,7 +180,7 @@ namespace WindowsFormsApplication1
             this.textBoxName = new System.Windows.Forms.TextBox();
             this.textBoxEmail = new System.Windows.Forms.TextBox();
             this.labelEmail = new System.Windows.Forms.Label();
-            this.textBoxComputeName = new System.Windows.Forms.TextBox();
+            this.textBoxComputerName = new System.Windows.Forms.TextBox();
             this.labelComputerName = new System.Windows.Forms.Label();
             this.saveFileDialogGenerateLicenseRequest = new System.Windows.Forms.SaveFileDialog();
             this.labelLicensingNote = new System.Windows.Forms.Label();
@@ -245,12 +245,12 @@ namespace WindowsFormsApplication1
             this.labelEmail.TabIndex = 4;
             this.labelEmail.Text = "Email";
             // 
-            // textBoxComputeName
+            // textBoxComputerName
             // 
-            this.textBoxComputeName.Location = new System.Drawing.Point(200, 120);
-            this.textBoxComputeName.Name = "textBoxComputeName";
-            this.textBoxComputeName.Size = new System.Drawing.Size(300, 20);
-            this.textBoxComputeName.TabIndex = 7;
+            this.textBoxComputerName.Location = new System.Drawing.Point(200, 120);
+            this.textBoxComputerName.Name = "textBoxComputerName";
+            this.textBoxComputerName.Size = new System.Drawing.Size(300, 20);
+            this.textBoxComputerName.TabIndex = 7;
             // 
             // labelComputerName
             // 
@@ -354,7 +354,7 @@ namespace WindowsFormsApplication1
             this.Controls.Add(this.comboBoxServerType);
             this.Controls.Add(this.labelServerType);
             this.Controls.Add(this.labelLicensingNote);
-            this.Controls.Add(this.textBoxComputeName);
+            this.Controls.Add(this.textBoxComputerName);
             this.Controls.Add(this.labelComputerName);
             this.Controls.Add(this.textBoxEmail);
             this.Controls.Add(this.labelEmail);

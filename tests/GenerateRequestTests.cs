@@ -25,7 +25,7 @@ public class GenerateRequestTests
             IEnumerable<string> productTypes = XDocument.Load("productTypes.xml").Descendants("productType").Select(element => element.Value);
             Assert.Equal(productTypes, Find<ComboBox>(form, "comboBoxProductType").Items.Cast<string>());
             Assert.Equal("Production", Find<ComboBox>(form, "comboBoxServerType").SelectedItem);
-            Assert.Equal(Dns.GetHostName(), Find<TextBox>(form, "textBoxComputeName").Text);
+            Assert.Equal(Dns.GetHostName(), Find<TextBox>(form, "textBoxComputerName").Text);
         }
     }
 
@@ -36,7 +36,7 @@ public class GenerateRequestTests
     [InlineData("textBoxUserCount", "-1", "The No. of users is invalid.")]
     [InlineData("textBoxUserCount", "five", "The No. of users is invalid.")]
     [InlineData("comboBoxProductType", "", "Please select any one of the Product Type.")]
-    [InlineData("textBoxComputeName", "another-host", "Computer Name does not match")]
+    [InlineData("textBoxComputerName", "another-host", "Computer Name does not match")]
     public void WrongFieldStopsTheClickBeforeTheSaveDialog(string field, string value, string message)
     {
         using (GenerateRequest form = new GenerateRequest())
